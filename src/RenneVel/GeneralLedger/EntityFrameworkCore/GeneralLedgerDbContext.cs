@@ -55,43 +55,43 @@ public class GeneralLedgerDbContext :
     /// </summary>
     public DbSet<IncomingEventRecord> IncomingEvents { get; set; } = null!;
 
-    public DbSet<AccountDefaultTypeEnumEntity> AccountDefaultTypeEnums { get; }
+    public DbSet<AccountDefaultTypeEnumEntity> AccountDefaultTypeEnums { get; set; }
 
-    public DbSet<AccountTypeEnumEntity> AccountTypeEnums { get; }
+    public DbSet<AccountTypeEnumEntity> AccountTypeEnums { get; set; }
 
-    public DbSet<AccountEntity> Accounts { get; }
+    public DbSet<AccountEntity> Accounts { get; set; }
 
-    public DbSet<ChartOfAccountEntity> ChartOfAccounts { get; }
+    public DbSet<ChartOfAccountEntity> ChartOfAccounts { get; set; }
 
-    public DbSet<JournalEntity> Journals { get; }
+    public DbSet<JournalEntity> Journals { get; set; }
 
-    public DbSet<CurrencyEntity> Currencies { get; }
+    public DbSet<CurrencyEntity> Currencies { get; set; }
 
-    public DbSet<ExpenseEntity> Expenses { get; }
+    public DbSet<ExpenseEntity> Expenses { get; set; }
 
-    public DbSet<ExpenseCategoryEntity> ExpenseCategories { get; }
+    public DbSet<ExpenseCategoryEntity> ExpenseCategories { get; set; }
 
-    public DbSet<ExpenseVoucherCounterEntity> ExpenseVoucherCounters { get; }
+    public DbSet<ExpenseVoucherCounterEntity> ExpenseVoucherCounters { get; set; }
 
-    public DbSet<FixedAssetEntity> FixedAssets { get; }
+    public DbSet<FixedAssetEntity> FixedAssets { get; set; }
 
-    public DbSet<FixedAssetCategoryEntity> FixedAssetCategories { get; }
+    public DbSet<FixedAssetCategoryEntity> FixedAssetCategories { get; set; }
 
-    public DbSet<FixedAssetDepreciationEntity> FixedAssetDepreciations { get; }
+    public DbSet<FixedAssetDepreciationEntity> FixedAssetDepreciations { get; set; }
 
-    public DbSet<PayableEntity> Payables { get; }
+    public DbSet<PayableEntity> Payables { get; set; }
 
-    public DbSet<PaymentInstrumentEntity> PaymentInstruments { get; }
+    public DbSet<PaymentInstrumentEntity> PaymentInstruments { get; set; }
 
-    public DbSet<ReceiptAccountEntity> ReceiptAccounts { get; }
+    public DbSet<ReceiptAccountEntity> ReceiptAccounts { get; set; }
 
-    public DbSet<LedgerEntity> Ledgers { get; }
+    public DbSet<LedgerEntity> Ledgers { get; set; }
 
-    public DbSet<RevenueAccountMapEntity> RevenueAccountMaps { get; }
+    public DbSet<RevenueAccountMapEntity> RevenueAccountMaps { get; set; }
 
-    public DbSet<PostingRecordEntity> PostingRecords { get; }
+    public DbSet<PostingRecordEntity> PostingRecords { get; set; }
 
-    public DbSet<OpeningBalanceBatchEntity> OpeningBalanceBatches { get; }
+    public DbSet<OpeningBalanceBatchEntity> OpeningBalanceBatches { get; set; }
 
     public GeneralLedgerDbContext(DbContextOptions<GeneralLedgerDbContext> options)
         : base(options)

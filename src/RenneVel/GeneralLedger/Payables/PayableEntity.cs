@@ -1,0 +1,11 @@
+/*
+ * A Payable of the general ledger, with no columns beyond its audited, soft-deletable base.
+ */
+using System;
+using Volo.Abp.Domain.Entities.Auditing;
+
+namespace RenneVel.GeneralLedger.Payables;
+
+public class PayableEntity : FullAuditedAggregateRoot<Guid>
+{
+}

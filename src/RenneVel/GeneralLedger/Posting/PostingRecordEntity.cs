@@ -1,0 +1,11 @@
+/*
+ * A PostingRecord of the general ledger, with no columns beyond its audited, soft-deletable base.
+ */
+using System;
+using Volo.Abp.Domain.Entities.Auditing;
+
+namespace RenneVel.GeneralLedger.Posting;
+
+public class PostingRecordEntity : FullAuditedAggregateRoot<Guid>
+{
+}
