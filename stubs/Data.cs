@@ -1,7 +1,7 @@
 /*
  * Stand-in for the parts of ABP's Volo.Abp.Data package that the general ledger uses: the
- * connection string name attribute, the soft-delete marker and a data filter whose state is kept
- * per async flow, so that Disable<T>() holds until its handle is disposed.
+ * connection string name attribute and a data filter whose state is kept per async flow, so
+ * that Disable<T>() holds until its handle is disposed.
  */
 using System;
 using System.Collections.Concurrent;
@@ -14,11 +14,6 @@ namespace Volo.Abp.Data;
 public class ConnectionStringNameAttribute(string name) : Attribute
 {
     public string Name { get; } = name;
-}
-
-public interface ISoftDelete
-{
-    bool IsDeleted { get; set; }
 }
 
 public interface IDataFilter
