@@ -54,7 +54,7 @@ public class ServiceTests(LedgerFixture fixture)
 
         await Assert.ThrowsAsync<InvalidOperationException>(() => secondLock.AcquireAsync(key));
 
-        var firstTransaction = await firstDb.Database.BeginTransactionAsync();
+        await using var firstTransaction = await firstDb.Database.BeginTransactionAsync();
         await first.ServiceProvider.GetRequiredService<IAccountPostingLock>().AcquireAsync(key);
         await using var secondTransaction = await secondDb.Database.BeginTransactionAsync();
         var waiting = secondLock.AcquireAsync(key);
@@ -63,7 +63,6 @@ public class ServiceTests(LedgerFixture fixture)
         Assert.False(waiting.IsCompleted);
         await firstTransaction.CommitAsync();
         await waiting.WaitAsync(TimeSpan.FromSeconds(10));
-        await firstTransaction.DisposeAsync();
     }
 
     [Fact]
