@@ -6,6 +6,7 @@
  * changed.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -46,7 +47,7 @@ public class EfCoreAccountSubtreeRestamper(
         // there would surface if the row were later restored.
         using (dataFilter.Disable<ISoftDelete>())
         {
-        var levelParents = new System.Collections.Generic.List<Guid> { accountId };
+        var levelParents = new List<Guid> { accountId };
         var level = depth + 1;
 
         while (levelParents.Count > 0 && level <= depth + MaxLevels)
@@ -85,7 +86,7 @@ public class EfCoreAccountSubtreeRestamper(
     ///     are clean reads: we never saved a modified account on the same context) to keep the
     ///     single-transaction, single-context restamp consistent.
     /// </summary>
-    private static void RefreshTracked(GeneralLedgerDbContext db, System.Collections.Generic.List<Guid> parents,
+    private static void RefreshTracked(GeneralLedgerDbContext db, List<Guid> parents,
         Guid rootId, int depth)
     {
         var set = parents.ToHashSet();

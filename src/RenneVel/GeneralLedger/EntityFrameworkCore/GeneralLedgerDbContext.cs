@@ -131,9 +131,9 @@ public static class GeneralLedgerDbContextModelCreatingExtensions
         Check.NotNull(builder, nameof(builder));
         // Owned types have no key of their own and are stored as part of the entity that holds
         // them.
-        builder.Owned<RenneVel.GeneralLedger.Account.AccountCurrencyValueObject>();
-        builder.Owned<RenneVel.GeneralLedger.Ledger.LedgerAccountValueObject>();
-        builder.Owned<RenneVel.GeneralLedger.Ledger.LedgerJournalValueObject>();
+        builder.Owned<AccountCurrencyValueObject>();
+        builder.Owned<LedgerAccountValueObject>();
+        builder.Owned<LedgerJournalValueObject>();
     }
 
     /// <summary>Configures the entity mappings (owned types + entity
@@ -143,11 +143,11 @@ public static class GeneralLedgerDbContextModelCreatingExtensions
         Check.NotNull(builder, nameof(builder));
 
         // Configures all value objects depended by Aggregate Roots.
-        builder.Owned<RenneVel.GeneralLedger.Account.AccountCurrencyValueObject>();
+        builder.Owned<AccountCurrencyValueObject>();
         // These repeat the declarations made in PreDeclareGeneralLedgerOwnedTypes, so this method
         // gives the same ownership even when it is called on its own.
-        builder.Owned<RenneVel.GeneralLedger.Ledger.LedgerAccountValueObject>();
-        builder.Owned<RenneVel.GeneralLedger.Ledger.LedgerJournalValueObject>();
+        builder.Owned<LedgerAccountValueObject>();
+        builder.Owned<LedgerJournalValueObject>();
 
         // Picks up every IEntityTypeConfiguration implementation in this context's assembly,
         // internal ones included, so a new configuration class placed there needs no registration
