@@ -5,7 +5,6 @@
  * query and track rows through a set but cannot replace it.
  */
 using Microsoft.EntityFrameworkCore;
-using System.Reflection.Emit;
 using Volo.Abp.Data;
 using Volo.Abp.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore.DistributedEvents;
